@@ -70,6 +70,9 @@ namespace Tekken_7_trainer.TrainerFunctions.StandUp
                 // Get the player 2 state
                 player2SimpleState = memoryWriter.readInt("TekkenGame-Win64-Shipping.exe+0x0345D930,0x0,0x6E30");
                 player2StunType = memoryWriter.readInt("TekkenGame-Win64-Shipping.exe+0x0345D930,0x0,0x6E34");
+                // The dialog's handle exists only once it has been shown.
+                if (shell.StandUpOptionsForm.IsHandleCreated)
+                    shell.StandUpOptionsForm.UpdateForm(player2SimpleState, SelectedOption);
 
                 // Only these stun types trigger the delayed write.
                 if (player2StunType == 12 ||
