@@ -5,6 +5,7 @@ using System;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Runtime.InteropServices;
 
 namespace Memory
 {
@@ -13,6 +14,14 @@ namespace Memory
         private readonly object sync = new object();
         private FileStream memory;
         private int pid;
+
+        // Whole reads and writes at an offset. FileStream.Write would loop for ever on the 0 bytes
+        // that the memory of a process that has just ended takes.
+        [DllImport("libc", SetLastError = true)]
+        private static extern long pread(int fd, byte[] buffer, long count, long offset);
+
+        [DllImport("libc", SetLastError = true)]
+        private static extern long pwrite(int fd, byte[] buffer, long count, long offset);
 
         /// <summary>
         /// The id of a running process of that name (under Mono, without ".exe"), or 0.
@@ -33,8 +42,7 @@ namespace Memory
                 this.pid = pid;
                 try
                 {
-                    // Buffer size 1: no buffering, since the game changes its memory under us.
-                    memory = new FileStream("/proc/" + pid + "/mem", FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1);
+                    memory = new FileStream("/proc/" + pid + "/mem", FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
                     return true;
                 }
                 catch (Exception)
@@ -79,10 +87,7 @@ namespace Memory
             {
                 try
                 {
-                    memory.Seek(Resolve(code), SeekOrigin.Begin);
-                    memory.Write(bytes, 0, bytes.Length);
-                    memory.Flush();
-                    return true;
+                    return pwrite(Descriptor(), bytes, bytes.Length, Resolve(code)) == bytes.Length;
                 }
                 catch (Exception)
                 {
@@ -125,11 +130,15 @@ namespace Memory
             return long.Parse(hex, NumberStyles.HexNumber);
         }
 
+        private int Descriptor()
+        {
+            return (int)memory.SafeFileHandle.DangerousGetHandle();
+        }
+
         private byte[] Read(long address, int count)
         {
             byte[] bytes = new byte[count];
-            memory.Seek(address, SeekOrigin.Begin);
-            if (memory.Read(bytes, 0, count) != count)
+            if (pread(Descriptor(), bytes, count, address) != count)
                 throw new IOException("Short read at 0x" + address.ToString("X"));
             return bytes;
         }
