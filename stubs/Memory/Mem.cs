@@ -124,7 +124,6 @@ namespace Memory
 
         private static long ParseHex(string hex)
         {
-            hex = hex.Trim();
             if (hex.StartsWith("0x", StringComparison.OrdinalIgnoreCase))
                 hex = hex.Substring(2);
             return long.Parse(hex, NumberStyles.HexNumber);
