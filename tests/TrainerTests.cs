@@ -23,7 +23,7 @@ namespace Trainer.Tests
 
         private static string Hex(long address)
         {
-            return "0x" + address.ToString("X");
+            return "0x" + Utilities.LongToHex(address);
         }
 
         private string Status()
