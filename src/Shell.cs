@@ -183,7 +183,9 @@ namespace Tekken_7_trainer
                     return;
 
                 // Say what action should be done, then do it.
-                RandomNumber = random.Next(0, RepeatAction.GetCumulativeTotal());
+                // The workers share random, which is not thread-safe.
+                lock (random)
+                    RandomNumber = random.Next(0, RepeatAction.GetCumulativeTotal());
                 // An id of 0 or below from getRepeatActionID writes nothing; others are shifted
                 // down by one before writing.
                 int action = RepeatAction.getRepeatActionID(RandomNumber) - 1;
@@ -216,7 +218,9 @@ namespace Tekken_7_trainer
                     return;
 
                 // Randomly swaps sides
-                double rndNumber = random.NextDouble();
+                double rndNumber;
+                lock (random)
+                    rndNumber = random.NextDouble();
                 // Even chance of 0 or 1 on each one-second tick.
                 int swapSideConstant = rndNumber < 0.5 ? 0 : 1;
                 MemoryWriter.writeMemory("0x" + Utilities.LongToHex(Addresses.SwitchPositionsAddress), "byte", Utilities.IntToHex(swapSideConstant));

@@ -90,6 +90,8 @@ namespace Tekken_7_trainer
                 e.Cancel = true;
                 this.Hide();
                 FillStandUpOptionsComboBox();
+                // Refilling clears the selection; show the option in force again.
+                this.standUpComboBox.SelectedIndex = standUpComboBox.Items.IndexOf(standUpMainClass.SelectedOption.Text);
             }
         }
 

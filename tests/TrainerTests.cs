@@ -189,6 +189,9 @@ namespace Trainer.Tests
             fixture.Ui(() => { dialog.Close(); return 0; });
             Assert.False(fixture.Ui(() => dialog.Visible || dialog.IsDisposed));
             Assert.Same(dialog, ShowDialog());
+            // Ok with no new choice after a close keeps the option in force.
+            fixture.Ui<Button>("okButton", button => button.PerformClick(), dialog);
+            Assert.Equal("Side Roll (Left)", standUp.SelectedOption.Text);
 
             fixture.Game.writeMemory(Player2StunType, "int", "5");
             fixture.Game.writeMemory(Player2State, "int", "42");

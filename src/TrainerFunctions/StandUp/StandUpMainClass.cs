@@ -60,10 +60,12 @@ namespace Tekken_7_trainer.TrainerFunctions.StandUp
                 // Polls player 2 about every 16 ms.
                 Thread.Sleep(16);
 
+                if (worker.CancellationPending)
+                    break;
+
                 if (!shell.IsGameAvailable)
                 {
-                    // The loop keeps running without the game. Cancellation is checked only after
-                    // a wake-up write, so a cancel takes effect on the next matching state.
+                    // The loop keeps running without the game.
                     continue;
                 }
 
@@ -80,7 +82,8 @@ namespace Tekken_7_trainer.TrainerFunctions.StandUp
                     player2StunType == 0)
                 {
                     // Wait a random delay
-                    standUpDelay = random.Next(Math.Min(MinimumDelay, MaximumDelay), Math.Max(MinimumDelay, MaximumDelay));
+                    lock (random)
+                        standUpDelay = random.Next(Math.Min(MinimumDelay, MaximumDelay), Math.Max(MinimumDelay, MaximumDelay));
                     Thread.Sleep(standUpDelay);
 
                     // Let the player stand up
