@@ -92,18 +92,15 @@ namespace Tekken_7_trainer
             set
             {
                 lag = value;
-                string lagStr = lag.ToString();
-                int lagProper = Int32.Parse(String.IsNullOrEmpty(lagStr) ? "0" : lagStr);
 
                 if (IsAddressesValid())
-                    MemoryWriter.writeMemory("0x" + Utilities.LongToHex(Addresses.WriteLagAddr), "byte", Utilities.IntToHex(lagProper));
+                    MemoryWriter.writeMemory("0x" + Utilities.LongToHex(Addresses.WriteLagAddr), "byte", Utilities.IntToHex(lag));
             }
         }
 
         // The BackGrounds
         private void GameAvailabilityWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            BackgroundWorker worker = sender as BackgroundWorker;
             // Polls once a second and never exits, so the game is detected again after it
             // restarts.
             while (true)
