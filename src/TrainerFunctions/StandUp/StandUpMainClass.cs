@@ -28,9 +28,7 @@ namespace Tekken_7_trainer.TrainerFunctions.StandUp
         public StandUpMainClass(Memory.Mem memoryWriter, Random random, Shell shell)
         {
             this.shell = shell;
-            // The argument is passed by value, so it only serves as a placeholder. The method
-            // builds the dictionary and assigns Options and SelectedOption itself.
-            InitStandUpOptions(Options);
+            InitStandUpOptions();
             this.memoryWriter = memoryWriter;
             this.random = random;
             standUpWorker.WorkerSupportsCancellation = true;
@@ -106,10 +104,10 @@ namespace Tekken_7_trainer.TrainerFunctions.StandUp
             e.Cancel = true;
         }
 
-        private void InitStandUpOptions(SortedDictionary<Option, StandUpOption> options)
+        private void InitStandUpOptions()
         {
             // Keys are Option values, so enumeration follows the enum numbers, not MenuId.
-            options = new SortedDictionary<Option, StandUpOption>();
+            SortedDictionary<Option, StandUpOption> options = new SortedDictionary<Option, StandUpOption>();
             options.Add(Option.WakeUp, new StandUpOption(00, Option.WakeUp, "Wake Up (backward"));
             options.Add(Option.StandUp, new StandUpOption(01, Option.StandUp, "Stand Up"));
             options.Add(Option.FrontRoll, new StandUpOption(02, Option.FrontRoll, "Front Roll"));
